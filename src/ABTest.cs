@@ -1,0 +1,57 @@
+using System;
+using AlphaBetter;
+
+namespace Dodge
+{
+    class ABTest
+    {
+        [STAThread]
+        static void Main(string[] args)
+        {
+            // Dodge is played through the AlphaBetter Game wrapper, which searches for the
+            // computer's moves.
+            Game g = new Game(new DodgePosition());
+            Console.WriteLine("Dodge started.");
+
+            while (g.Victory() == Player.EMPTY)
+            {
+                Console.WriteLine(g);
+                // When MayMove is true the computer makes the move; otherwise the person is asked
+                // for one.
+                if (g.MayMove())
+                {
+                    Console.WriteLine("Computing...");
+                    Console.WriteLine("Thinked {0} milliseconds.", g.ComputeMove());
+                }
+                else
+                {
+                    Console.WriteLine("Make your move:");
+                    DodgeMove m = new DodgeMove();
+                    for (;;)
+                    {
+                        Console.Write("Source X:");
+                        // X is the row and Y the column. int.Parse throws on input that is not a
+                        // number, which ends the program.
+                        m.srcX = int.Parse(Console.ReadLine());
+                        Console.Write("Source Y:");
+                        m.srcY = int.Parse(Console.ReadLine());
+                        Console.Write("Destination X:");
+                        m.destX = int.Parse(Console.ReadLine());
+                        Console.Write("Destination Y:");
+                        m.destY = int.Parse(Console.ReadLine());
+                        // PlayerMove refuses a move it does not accept, and the loop then asks for
+                        // all four coordinates again.
+                        if (!g.PlayerMove(m))
+                            Console.WriteLine("Invalid move!");
+                        else
+                            break;
+                    }
+                }
+            }
+
+            // Once the loop has ended, any result other than BLACK is reported as a white win.
+            if (g.Victory() == Player.BLACK) Console.WriteLine("Black player won!");
+            else Console.WriteLine("White player won!");
+        }
+    }
+}
