@@ -188,8 +188,8 @@ namespace Dodge
 	}
 
 	/// <summary>
-	/// Positive values favour black and negative values favour white: black's advance adds to the
-	/// score and white's advance subtracts from it.
+	/// Positive values favour white and negative values favour black: a white piece further on
+	/// costs less and a black piece further on adds less.
 	/// </summary>
 	protected override int Estimate()
         {

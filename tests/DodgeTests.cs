@@ -1,0 +1,101 @@
+using System;
+using System.IO;
+using AlphaBetter;
+using Dodge;
+using Xunit;
+
+namespace Dodge.Tests
+{
+    public class DodgeTests
+    {
+        // Types the moves of a plain black player: it tries every source cell and the steps right,
+        // down and up in turn, so refused moves come before each accepted one. It stops typing
+        // after a bound, which ends a game that would never finish.
+        class PlainBlackPlayer : TextReader
+        {
+            int typed;
+
+            public override string ReadLine()
+            {
+                if (typed == 100000) return null;
+                int move = typed / 4 % 75, part = typed++ % 4;
+                int i = move / 15, j = move / 3 % 5, step = move % 3;
+                int[] numbers = { i, j, step == 0 ? i : step == 1 ? i + 1 : i - 1, step == 0 ? j + 1 : j };
+                return numbers[part].ToString();
+            }
+        }
+
+        [Fact]
+        public void MainPlaysAWholeGameThatTheComputerWins()
+        {
+            StringWriter output = new StringWriter();
+            TextReader input = Console.In;
+            TextWriter shown = Console.Out;
+            Console.SetIn(new PlainBlackPlayer());
+            Console.SetOut(output);
+            try
+            {
+                typeof(DodgeMove).Assembly.EntryPoint.Invoke(null, new object[] { new string[0] });
+            }
+            finally
+            {
+                Console.SetIn(input);
+                Console.SetOut(shown);
+            }
+            string text = output.ToString().Replace("\r\n", "\n");
+            Assert.StartsWith("Dodge started.\n" + new Game(new DodgePosition()) + "\nMake your move:", text);
+            Assert.Contains("Invalid move!", text);
+            Assert.Contains("Computing...\nThinked ", text);
+            Assert.EndsWith("White player won!\n", text);
+        }
+
+        // Plays moves on p without checking them, each four numbers as ABTest reads them.
+        static void Play(Position p, params int[] moves)
+        {
+            for (int k = 0; k < moves.Length; k += 4)
+                p.MakeMove(new DodgeMove { srcX = moves[k], srcY = moves[k + 1], destX = moves[k + 2], destY = moves[k + 3] });
+        }
+
+        [Theory]
+        // the new game goes on
+        [InlineData(Player.EMPTY, new int[0])]
+        // white to move, boxed in by black pieces beside and below it
+        [InlineData(Player.WHITE, new[] { 1, 0, 0, 2, 0, 1, 5, 5, 2, 0, 1, 3, 0, 3, 0, 3, 3, 0, 1, 4 })]
+        // black to move, its only piece boxed in the corner
+        [InlineData(Player.BLACK, new[] { 1, 0, 0, 0, 0, 2, 1, 0, 2, 0, 5, 5, 0, 3, 0, 3, 3, 0, 5, 5, 0, 3, 0, 3, 4, 0, 5, 5, 0, 3, 0, 3 })]
+        // white to move after black's last piece has left the board
+        [InlineData(Player.BLACK, new[] { 1, 0, 5, 5, 0, 1, 1, 1, 2, 0, 5, 5, 0, 2, 1, 2, 3, 0, 5, 5, 0, 3, 1, 3, 4, 0, 5, 5 })]
+        // black to move after white's last piece has left the board
+        [InlineData(Player.WHITE, new[] { 1, 0, 1, 1, 0, 1, 5, 5, 1, 1, 1, 2, 0, 2, 5, 5, 1, 2, 1, 3, 0, 3, 5, 5, 1, 3, 2, 3, 0, 4, 5, 5 })]
+        public void VictoryGoesToTheSideThatCannotMoveOrHasNoPiecesLeft(Player winner, int[] moves)
+        {
+            DodgePosition p = new DodgePosition();
+            p.NewGame();
+            Play(p, moves);
+            Assert.Equal(winner, p.Victory());
+        }
+
+        [Fact]
+        public void PlayerMoveRefusesAMoveThatIsNotLegalAndPlaysOneThatIs()
+        {
+            Game g = new Game(new DodgePosition());
+            string board = g.ToString();
+            int[][] refused =
+            {
+                new[] { 0, 1, 1, 1 }, // white's piece on black's turn
+                new[] { 1, 0, 1, 2 }, // two cells at once
+                new[] { 1, 0, 1, 5 }, // off the board from the first column
+                new[] { 1, 0, 0, 1 }, // onto a white piece
+                new[] { 7, 0, 7, 1 }, // from a cell off the board
+            };
+            foreach (int[] m in refused)
+            {
+                Assert.False(g.PlayerMove(new DodgeMove { srcX = m[0], srcY = m[1], destX = m[2], destY = m[3] }));
+                Assert.Equal(board, g.ToString());
+            }
+            Assert.True(g.PlayerMove(new DodgeMove { srcX = 1, srcY = 0, destX = 0, destY = 0 }));
+            Assert.True(g.MayMove());
+            Assert.StartsWith("Player.White ( v ) moves.\n>vvvv\n.....\n", g.ToString());
+        }
+    }
+}
