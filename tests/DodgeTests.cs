@@ -49,11 +49,10 @@ namespace Dodge.Tests
             Assert.EndsWith("White player won!\n", text);
         }
 
-        // Plays moves on p without checking them, each four numbers as ABTest reads them.
-        static void Play(Position p, params int[] moves)
+        // The move of four numbers from index k on, in the order ABTest reads them.
+        static DodgeMove MoveAt(int[] numbers, int k)
         {
-            for (int k = 0; k < moves.Length; k += 4)
-                p.MakeMove(new DodgeMove { srcX = moves[k], srcY = moves[k + 1], destX = moves[k + 2], destY = moves[k + 3] });
+            return new DodgeMove { srcX = numbers[k], srcY = numbers[k + 1], destX = numbers[k + 2], destY = numbers[k + 3] };
         }
 
         [Theory]
@@ -71,7 +70,8 @@ namespace Dodge.Tests
         {
             DodgePosition p = new DodgePosition();
             p.NewGame();
-            Play(p, moves);
+            for (int k = 0; k < moves.Length; k += 4)
+                p.MakeMove(MoveAt(moves, k));
             Assert.Equal(winner, p.Victory());
         }
 
@@ -85,15 +85,15 @@ namespace Dodge.Tests
                 new[] { 0, 1, 1, 1 }, // white's piece on black's turn
                 new[] { 1, 0, 1, 2 }, // two cells at once
                 new[] { 1, 0, 1, 5 }, // off the board from the first column
-                new[] { 1, 0, 0, 1 }, // onto a white piece
+                new[] { 1, 0, 2, 0 }, // onto a black piece
                 new[] { 7, 0, 7, 1 }, // from a cell off the board
             };
             foreach (int[] m in refused)
             {
-                Assert.False(g.PlayerMove(new DodgeMove { srcX = m[0], srcY = m[1], destX = m[2], destY = m[3] }));
+                Assert.False(g.PlayerMove(MoveAt(m, 0)));
                 Assert.Equal(board, g.ToString());
             }
-            Assert.True(g.PlayerMove(new DodgeMove { srcX = 1, srcY = 0, destX = 0, destY = 0 }));
+            Assert.True(g.PlayerMove(MoveAt(new[] { 1, 0, 0, 0 }, 0)));
             Assert.True(g.MayMove());
             Assert.StartsWith("Player.White ( v ) moves.\n>vvvv\n.....\n", g.ToString());
         }
