@@ -30,18 +30,19 @@ namespace Dodge
                     for (;;)
                     {
                         Console.Write("Source X:");
-                        // X is the row and Y the column. int.Parse throws on input that is not a
-                        // number, which ends the program.
-                        m.srcX = int.Parse(Console.ReadLine());
+                        // X is the row and Y the column.
+                        string srcX = Console.ReadLine();
                         Console.Write("Source Y:");
-                        m.srcY = int.Parse(Console.ReadLine());
+                        string srcY = Console.ReadLine();
                         Console.Write("Destination X:");
-                        m.destX = int.Parse(Console.ReadLine());
+                        string destX = Console.ReadLine();
                         Console.Write("Destination Y:");
-                        m.destY = int.Parse(Console.ReadLine());
-                        // PlayerMove refuses a move it does not accept, and the loop then asks for
-                        // all four coordinates again.
-                        if (!g.PlayerMove(m))
+                        string destY = Console.ReadLine();
+                        // Once input has ended no move can be typed, and the program ends.
+                        if (destY == null) return;
+                        // A line that is not a number, or a move that PlayerMove does not accept,
+                        // is refused, and the loop then asks for all four coordinates again.
+                        if (!int.TryParse(srcX, out m.srcX) || !int.TryParse(srcY, out m.srcY) || !int.TryParse(destX, out m.destX) || !int.TryParse(destY, out m.destY) || !g.PlayerMove(m))
                             Console.WriteLine("Invalid move!");
                         else
                             break;

@@ -21,17 +21,20 @@ namespace Dodge.Tests
                 int move = typed / 4 % 75, part = typed++ % 4;
                 int i = move / 15, j = move / 3 % 5, step = move % 3;
                 int[] numbers = { i, j, step == 0 ? i : step == 1 ? i + 1 : i - 1, step == 0 ? j + 1 : j };
+                // Its first two tries hold an empty line and a word where a number goes.
+                if (typed == 1) return "";
+                if (typed == 6) return "one";
                 return numbers[part].ToString();
             }
         }
 
-        [Fact]
-        public void MainPlaysAWholeGameThatTheComputerWins()
+        // Runs Main with the lines that input types and returns what it printed.
+        static string RunMain(TextReader typing)
         {
             StringWriter output = new StringWriter();
             TextReader input = Console.In;
             TextWriter shown = Console.Out;
-            Console.SetIn(new PlainBlackPlayer());
+            Console.SetIn(typing);
             Console.SetOut(output);
             try
             {
@@ -42,11 +45,19 @@ namespace Dodge.Tests
                 Console.SetIn(input);
                 Console.SetOut(shown);
             }
-            string text = output.ToString().Replace("\r\n", "\n");
+            return output.ToString().Replace("\r\n", "\n");
+        }
+
+        [Fact]
+        public void MainPlaysAWholeGameThatTheComputerWins()
+        {
+            string text = RunMain(new PlainBlackPlayer());
             Assert.StartsWith("Dodge started.\n" + new Game(new DodgePosition()) + "\nMake your move:", text);
-            Assert.Contains("Invalid move!", text);
+            Assert.Contains("Destination Y:Invalid move!\nSource X:", text);
             Assert.Contains("Computing...\nThinked ", text);
             Assert.EndsWith("White player won!\n", text);
+            // Input that ends in the middle of a move ends the program.
+            Assert.EndsWith("Destination Y:", RunMain(new StringReader("1\n0\n")));
         }
 
         // The move of four numbers from index k on, in the order ABTest reads them.
