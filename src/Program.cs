@@ -194,8 +194,8 @@ namespace Dodge
 	protected override int Estimate()
         {
 	    int ret = 0; //estimated value of this position
-	    bool allBl = false; //is any black piece left
-	    bool allWhi = false; //is any white piece left
+	    bool anyBlack = false; //is any black piece left
+	    bool anyWhite = false; //is any white piece left
 	    // next and nextN start true and are cleared by any piece that can still advance or slide
 	    // sideways; if they are still set after the scan, one side is boxed in.
 	    bool next = true; //if the game continues to the next move by the other player who wasn't playing right now
@@ -207,7 +207,7 @@ namespace Dodge
                 {
             	    if(board[i, j] == Player.WHITE)
                     {
-			allWhi = true;
+			anyWhite = true;
 			// Row 0 gives (5+1-0)*10 = 60 and row 4 gives 20, so a white piece further on costs
 			// white less.
 			ret -= (SIZE+1-i) * EST_DIB; //I count how far it is from it's start position
@@ -231,7 +231,7 @@ namespace Dodge
                     }
 		    else if(board[i, j]==Player.BLACK)
                     {
-                        allBl = true;
+                        anyBlack = true;
                         // Column 0 gives 60 and column 4 gives 20, the same scale as for white.
                         ret += (SIZE + 1 - j) * EST_DIB; //I count how far it is from start position
                         if (whoMoves == Player.BLACK) // if is on the move
@@ -253,8 +253,8 @@ namespace Dodge
 	    }
 
 	    // A side with no pieces left has taken them all off the board, which counts as its win.
-	    if(!allBl) ret-=EST_VICTORY; //no black piece left
-	    else if(!allWhi) ret+=EST_VICTORY; //no white piece left
+	    if(!anyBlack) ret-=EST_VICTORY; //no black piece left
+	    else if(!anyWhite) ret+=EST_VICTORY; //no white piece left
 
 	    // Victory() gives the win to a side to move that has no legal move, so this case is scored
 	    // as a win for that side.
@@ -296,9 +296,9 @@ namespace Dodge
 	public override Player Victory()
         {
             //intersting states - some player could lose his turn
-            bool isWhi = false; //is any white piece still on the board
+            bool isWhite = false; //is any white piece still on the board
             bool isBlack = false; //is any black piece still on the board
-            bool allB = true; //bool which tells if on the move player can't do anything, no move possible
+            bool allBlocked = true; //bool which tells if on the move player can't do anything, no move possible
 
             for(int i=0; i<SIZE; i++)
             {
@@ -306,28 +306,28 @@ namespace Dodge
                 {
                     if(board[i, j]==Player.WHITE)
                     { 
-                        isWhi = true; //I found some piece
+                        isWhite = true; //I found some piece
                         if (whoMoves == Player.WHITE) //if it's my turn i can play 
                             if ((j > 0 && board[i, j - 1] == Player.EMPTY) || (j < SIZE - 1 && board[i, j + 1] == Player.EMPTY) || (i == SIZE - 1 || board[i + 1, j] == Player.EMPTY))
-                                allB = false; //i can block enemy piece or just move
+                                allBlocked = false; //i can block enemy piece or just move
                     }
                     else if (board[i, j] == Player.BLACK)
                     {
                         isBlack = true; //found for enemy i.e. dark piece
                         if (whoMoves == Player.BLACK)
                             if ((i > 0 && board[i - 1, j] == Player.EMPTY) || (i < SIZE - 1 && board[i + 1, j] == Player.EMPTY) || (j == SIZE - 1 || board[i, j + 1] == Player.EMPTY))
-                                allB = false;
+                                allBlocked = false;
                     }
                     // Stop early once both colours have been seen and the side to move has a legal
                     // move, since no win can follow.
-                    if(isWhi)
+                    if(isWhite)
                         if(isBlack)
-                            if(!allB) return Player.EMPTY;
+                            if(!allBlocked) return Player.EMPTY;
                 }
             }
             // The side to move wins when it has no legal move, and that includes having no pieces
             // left.
-            if(allB) return whoMoves; //player on the move can't move, so he wins
+            if(allBlocked) return whoMoves; //player on the move can't move, so he wins
             else if (!isBlack) return Player.BLACK;
             else return Player.WHITE;
 	}
